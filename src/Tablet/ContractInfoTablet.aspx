@@ -1,4 +1,4 @@
-<%@ Page Language="C#" ValidateRequest="false" AutoEventWireup="true" CodeFile="ContractInfoTablet.aspx.cs"
+<%@ Page Language="C#" ValidateRequest="false" AutoEventWireup="true" CodeBehind="ContractInfoTablet.aspx.cs"
     Inherits="Tablet_ContractInfoTablet" EnableEventValidation="false" %>
 
 <%@ Register TagPrefix="FTWebCC" Namespace="FTWebControl" Assembly="FTWebControl" %>
@@ -94,6 +94,7 @@
             <div id="divLookup" class="bc11">
                 <LookupUCTablet:LookupUC ID="LookupUC" runat="server" EnableViewState="true" />
             </div>
+            <div>Date: <asp:TextBox ID="txtDate" runat="server"></asp:TextBox></div>
                   <asp:ValidationSummary ID="vsLookup" EnableClientScript="true" runat="server" />
         </div>
     </div>

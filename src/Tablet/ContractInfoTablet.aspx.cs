@@ -14,7 +14,7 @@ using FT.TradingBL;
 using FT.GenericBL;
 using FTWebControl;
 
-public class Tablet_ContractInfoTablet : BasePage
+public partial class Tablet_ContractInfoTablet : BasePage
 {
     protected HtmlHead hdContractInfo;
     protected HtmlInputHidden hidSelToken;
@@ -36,6 +36,7 @@ public class Tablet_ContractInfoTablet : BasePage
     protected HtmlInputHidden hdnConcatValues;
     protected HtmlInputHidden hidPageName;
     protected FTWebButton btnSubmit;
+    protected TextBox txtDate;
     protected HtmlForm frmContractInfo;
 
     private string[] arrScripDetails;
@@ -71,7 +72,10 @@ public class Tablet_ContractInfoTablet : BasePage
         get { return columns; }
         set { columns = value; }
     }
-    protected void Page_Load(object sender, EventArgs e)
+    /// <summary>
+    /// The contract information and lookup part of the load; Page_Load runs it after the session check.
+    /// </summary>
+    private void ContractInfo_Load(object sender, EventArgs e)
     {
         try
         {
@@ -256,10 +260,6 @@ public class Tablet_ContractInfoTablet : BasePage
         }
 
         //Lookup Ends
-    }
-    protected void btnSubmit_Click(object sender, EventArgs e)
-    {
-
     }
     public void PopulateContractInfo(string strMarketSegmentID, string strScripTokenID, string strExchangeName,
         string strInstrumentName, string strSymbol, string strExpiryDate,
@@ -608,6 +608,7 @@ public class Tablet_ContractInfoTablet : BasePage
                     }
 
                     divDetails.InnerText = strScripDesc;
+                    divDetails.Visible = true;
                     strPageTitle = strPageTitle + " - " + strScripDesc;
                     switch (exchangeID)
                     {

@@ -1,10 +1,6 @@
 using System.Web.UI;
 
-using Trading.BusinessLogic;
 using GenericBL;
-
-using tradecommon = TradingCommon;
-using bustobase = TradingBusinessLogicBase;
 
 #region Class for displaying contract info
 

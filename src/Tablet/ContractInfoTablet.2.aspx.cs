@@ -8,13 +8,11 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using FTWebControl;
-using TradingBalLib.TradingBAL.ClientSide;
 using TradingBalLib.BAL;
 using TradingBalLib;
 using GenericBL;
-using ContractInfo;
 
-public partial class Tablet_ContractInfoTablet : System.Web.UI.Page
+public partial class Tablet_ContractInfoTablet : FT.BasePage
 {
     #region Page Events
     /// <summary>
@@ -67,6 +65,7 @@ public partial class Tablet_ContractInfoTablet : System.Web.UI.Page
 
             Page.RegisterStartupScript("LoadScript", strScript);
         }
+        ContractInfo_Load(sender, e);
     }
     #endregion
 
@@ -289,6 +288,17 @@ public partial class Tablet_ContractInfoTablet : System.Web.UI.Page
     #endregion
 
     #region Helper Methods
+    protected const string strDateFormat = "dd-MMM-yyyy";
+    /// <summary>
+    /// Receives the contract report's tables.
+    /// </summary>
+    protected DataSet dclContractInfo = new DataSet();
+
+    private void ShowMsg(string strMsg)
+    {
+        lblErrMsg.Text = strMsg;
+    }
+
     /// <summary>
     /// Navigate login page if session is Out
     /// </summary>
