@@ -230,7 +230,7 @@ namespace ASP
                     (int)FieldId.DecimalLocator + "=" + objScrip.DecimalLocator;
 
                 HtmlAnchor objLink = new HtmlAnchor();
-                objLink.HRef = "#";
+                objLink.HRef = "javascript:void(0);";
                 objLink.InnerText = strDesc;
                 objLink.Attributes["onclick"] = "SelectScrip('" + HttpUtility.JavaScriptStringEncode(strScripDetails) + "', '" +
                     objScrip.TokenNo + "', '" + objScrip.MarketSegmentId + "', '" + ClientID + "_'); return false;";
