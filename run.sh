@@ -11,9 +11,11 @@ PORT=${PORT:-8085}
 FCGI_PORT=${FCGI_PORT:-9085}
 RUN_DIR=$(mktemp -d)
 PIDS=()
+STARTED_POSTGRESQL=""
 
 stop_all() {
     for pid in "${PIDS[@]}"; do kill "$pid" 2>/dev/null || true; done
+    if [ -n "$STARTED_POSTGRESQL" ]; then service postgresql stop; fi
     rm -rf "$RUN_DIR"
 }
 trap stop_all EXIT
@@ -23,6 +25,7 @@ install_missing() {
     command -v mono >/dev/null || missing="$missing mono-complete"
     command -v fastcgi-mono-server4 >/dev/null || missing="$missing mono-fastcgi-server4"
     command -v nginx >/dev/null || missing="$missing nginx-light"
+    command -v curl >/dev/null || missing="$missing curl"
     ls /usr/lib/postgresql/*/bin/postgres >/dev/null 2>&1 || missing="$missing postgresql"
     if [ -n "$missing" ]; then
         apt-get update -q
@@ -31,7 +34,10 @@ install_missing() {
 }
 
 load_database() {
-    service postgresql start
+    if ! pg_lsclusters -h | grep -q online; then
+        service postgresql start
+        STARTED_POSTGRESQL=1
+    fi
     su postgres -c "psql -q -v ON_ERROR_STOP=1" <<'SQL'
 SET client_min_messages TO warning;
 SELECT 'CREATE ROLE contractinfo LOGIN PASSWORD ''contractinfo''' WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = 'contractinfo')\gexec
