@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Globalization;
+using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
@@ -217,7 +218,7 @@ namespace ASP
             {
                 string strStrikePrice = GetDisplayStrike(objScrip);
                 string strDesc = string.Join(" ", new string[] { objScrip.ExchangeName, objScrip.InstrumentName, objScrip.Symbol,
-                    objScrip.Series, objScrip.ExpiryDate, strStrikePrice, objScrip.OptionType }).Replace("  ", " ").Trim();
+                    objScrip.Series, objScrip.ExpiryDate, strStrikePrice, objScrip.OptionType }.Where(strPart => strPart.Length > 0));
                 string strScripDetails = (int)FieldId.MarketSegmentId + "=" + objScrip.MarketSegmentId + "|" +
                     (int)FieldId.Token + "=" + objScrip.TokenNo + "|" +
                     (int)FieldId.Exchange + "=" + objScrip.ExchangeName + "|" +
