@@ -145,7 +145,7 @@ INSERT INTO scrip (nToken, nMarketSegmentId, nExchangeId, sExchangeName, sInstru
 (1001, 8, 1024, 'NSECDS', 'FUTCUR', 'USDINR', '', sec('2026-12-29'), '', NULL, 10000, 'USDINR 29DEC2026 FUT', 1000, 25, sec('2026-12-29'), 'USDINR', NULL, 1, 'Rs/USD',
     1, 3, 0, sec('2026-06-29'), NULL, NULL, NULL, NULL, -1, -1, -1, -1, -1, -1, -1, -1, NULL, NULL, NULL),
 (3001, 7, 7, 'NCDEX', 'FUTCOM', 'SOYBEAN', '', sec('2027-01-18'), '', NULL, 100, 'SOYBEAN 18JAN2027', 10, 100, sec('2027-01-18'), 'SOYBEAN', NULL, 1, 'Quintal',
-    1, 8, 0, sec('2026-07-20'), sec('2027-01-11'), sec('2027-01-18'), sec('2027-01-11'), sec('2027-01-18'), -1, -1, 2.5, 10, 1.75, 20, -1, 25, NULL, NULL, NULL),
+    1, 8, 0, sec('2026-07-20'), sec('2027-01-11'), sec('2027-01-18'), sec('2027-01-11'), sec('2027-01-18'), -1, -1, 2.5, 10, 1.75, 20, 5, 25, NULL, NULL, NULL),
 (4001, 10, 268435456, 'MCXSX', 'FUTCUR', 'EURINR', '', sec('2026-12-29'), '', NULL, 10000, 'EURINR 29DEC2026 FUT', 1000, 25, sec('2026-12-29'), 'EURINR', NULL, 1, 'Rs/EUR',
     1, 4, 0, sec('2026-06-29'), NULL, sec('2026-12-29'), NULL, sec('2026-12-29'), -1, -1, -1, -1, -1, -1, -1, -1, NULL, NULL, NULL),
 (5001, 13, 9, 'CME', 'FUT', 'ES', '', sec('2027-03-19'), '', NULL, 100, 'E-MINI S&P 500 MAR2027', 1, 25, sec('2027-03-19'), 'S&P 500', NULL, 0, 'USD/Index Point',

@@ -172,7 +172,8 @@ namespace FT.TradingBL
         }
 
         /// <summary>
-        /// "EXCHANGE:instrument,instrument|" for each allowed exchange that keeps an instrument of the kinds asked for.
+        /// "EXCHANGE:instrument,instrument" for each allowed exchange that keeps an instrument of the kinds asked for,
+        /// joined by "|".
         /// </summary>
         public static string AllowedExchInst(bool bFutures, bool bOptions, bool bSpot, bool bAuction, Dictionary<string, string> dictExchangesAllowed)
         {
@@ -197,7 +198,7 @@ namespace FT.TradingBL
                     strAllowed += kvpExchange.Key.ToUpper() + ":" + string.Join(",", lstInstruments.ToArray()) + "|";
                 }
             }
-            return strAllowed;
+            return strAllowed.TrimEnd('|');
         }
 
         public static string AllowedExchInstForOE(bool bFutures, bool bOptions, bool bSpot, bool bAuction, Dictionary<string, string> dictLoginAllowed)

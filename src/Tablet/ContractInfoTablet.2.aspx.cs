@@ -72,7 +72,13 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     #region Events
     protected void btnSubmit_Click(object sender, EventArgs e)
     {
-        // The hidden fields take the current lookup selection before any check. They keep the
+        // A postback still raises this event after Page_Load has turned the visitor away, so the
+        // same session checks stop the report here.
+        if (Session["Token"] == null || Session[FTConstant.StaffUserID] == null)
+        {
+            return;
+        }
+        // The hidden fields take the current lookup selection before any check of it. They keep the
         // token and segment of the latest submit even when validation fails.
         hidSelToken.Value = LookupUC.LUCHidSelToken;
         hidSelSegId.Value = LookupUC.LUCValue5;

@@ -143,7 +143,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                             {
                                 if (scolCollection[0].StrikePrice.Length > 0)
                                 {
-                                    double strikePrice =  Convert.ToInt32(scolCollection[0].StrikePrice) / 100;
+                                    double strikePrice =  Convert.ToDouble(scolCollection[0].StrikePrice) / 100;
                                     strStrikePrice = strikePrice.ToString("F2");
                                 }
                                 else
@@ -217,7 +217,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                 {
                     lblErrMsg.Text = HttpUtility.HtmlEncode(Request.QueryString["LOGINALLOWEDERROR"].ToString());
 
-                    LookupUC.RequestMarketSegment = ViewState["MarketType"].ToString();
+                    LookupUC.RequestMarketSegment = Convert.ToString(ViewState["MarketType"]);
                 }
                 else
                 {
@@ -798,7 +798,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                         if (!IsMobileRequest)
                         {
                             if ((columns % 2 == 0 && itemInRow % columns == 1) || 
-                                (columns % 2 == 1 && itemInRow % columns == 0) ||
+                                (columns % 2 == 1 && (itemInRow - 1) % columns == 0) ||
                                 ci.FullLine)
                             {
                                 tr = new TableRow();
@@ -884,11 +884,11 @@ public partial class Tablet_ContractInfoTablet : BasePage
                     {
                         if (cItem.Header)
                         {
-                            if (first)
+                            if (!first)
                             {
                                 ci.InnerHtml = ci.InnerHtml + "</div>";
-                                first = false;
                             }
+                            first = false;
                             ci.InnerHtml = ci.InnerHtml + "<div style='float:left; width: 100%;'>";
                             ci.InnerHtml = ci.InnerHtml + "<h2>" + cItem.Label + "</h2>";
                             itemInRow = 0;
@@ -917,6 +917,10 @@ public partial class Tablet_ContractInfoTablet : BasePage
                             }
                         }
                     }
+                    if (!first)
+                    {
+                        ci.InnerHtml = ci.InnerHtml + "</div>";
+                    }
                     break;
                 case InfoType.MarginInfo:
                     mi.InnerHtml = "";
@@ -925,11 +929,11 @@ public partial class Tablet_ContractInfoTablet : BasePage
                     {
                         if (cItem.Header)
                         {
-                            if (first)
+                            if (!first)
                             {
                                 mi.InnerHtml = mi.InnerHtml + "</div>";
-                                first = false;
                             }
+                            first = false;
                             mi.InnerHtml = mi.InnerHtml + "<div style='float:left; width: 100%;'>";
                             mi.InnerHtml = mi.InnerHtml + "<h2>" + cItem.Label + "</h2>";
                             itemInRow = 0;
@@ -957,6 +961,10 @@ public partial class Tablet_ContractInfoTablet : BasePage
                                 mi.InnerHtml = mi.InnerHtml + "<div class='col_1_2'>" + cItem.Label + " " + cItem.Value + "</div>";
                             }
                         }
+                    }
+                    if (!first)
+                    {
+                        mi.InnerHtml = mi.InnerHtml + "</div>";
                     }
                     break;
             }
@@ -990,7 +998,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
             string strInst = "";
             strExch = strExAllowed.Split(Convert.ToChar("|"));
             strExAllowed = "";
-            if (strExch.Length > 1)
+            if (strExch.Length > 0)
             {
                 for (int i = 0; i < strExch.Length; i++)
                 {
@@ -1115,7 +1123,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                         {
                             strInst += "OPTCUR$";
                         }
-                        if (strExIns[1].Contains("CUR"))
+                        if (Array.IndexOf(strExIns[1].Split(','), "CUR") >= 0)
                         {
                             strInst += "CUR$";
                         }
@@ -1271,7 +1279,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
             marginInfo.Add("tdASM", ci);
             ci = new ContractInfoItem("Special Long Cash Margin :");
             marginInfo.Add("tdSLCM", ci);
-            ci = new ContractInfoItem("Additional Long Margin :", true);
+            ci = new ContractInfoItem("Additional Long Margin :");
             marginInfo.Add("tdALM", ci);
             ci = new ContractInfoItem("Special Short Cash Margin :");
             marginInfo.Add("tdSSCM", ci);

@@ -166,6 +166,7 @@ namespace ContractInfo.Tests
             Assert.Equal("2.50 %", SiteClient.Cell(strHtml, "Exposure Margin :"));
             Assert.Equal("10.00 %", SiteClient.Cell(strHtml, "Additional PreExpiry Margin :"));
             Assert.Equal("25.00 %", SiteClient.Cell(strHtml, "Special Short Cash Margin :"));
+            Assert.Equal("5.00 %", SiteClient.Cell(strHtml, "Additional Long Margin :"));
             Assert.Equal("NA", SiteClient.Cell(strHtml, "Other Long Margin :"));
         }
 

@@ -16,14 +16,18 @@ namespace ContractInfo.Tests
         }
 
         [Fact]
-        public async Task UserWhoIsNotStaffGetsTheScriptToBasePath()
+        public async Task UserWhoIsNotStaffGetsTheScriptToBasePathAndNoReport()
         {
             var objSite = await SiteClient.SignedIn("client1");
 
             string strHtml = await objSite.Get(SiteClient.Page);
+            string strSubmit = await objSite.Pick(strHtml, Scrips.NiftyFuture, "35001", "2", "13-Dec-2026");
 
             Assert.StartsWith("<script language=javascript>parent.location='/Tablet/Default.aspx'</script>", strHtml);
             Assert.DoesNotContain("PopulateURL(", strHtml);
+            Assert.StartsWith("<script language=javascript>parent.location='/Tablet/Default.aspx'</script>", strSubmit);
+            Assert.Equal("", SiteClient.Text(strSubmit, "tblContractInfoContent"));
+            Assert.Equal("", SiteClient.Text(strSubmit, "tblMarginInfoContent"));
         }
 
         [Fact]
@@ -50,7 +54,8 @@ namespace ContractInfo.Tests
             Assert.Equal("", SiteClient.Cell(strHtml, "Applicable Long Margin :"));
             Assert.Contains("<span id=\"lblErrMsg\"></span>", strHtml);
             Assert.Matches("Contract Name</td><td></td>\\s*</tr>", strHtml);
-            Assert.Matches("Contract Name</td><td></td><td class=\"fs12 tc3\">Market Lot:", strThreeColumns);
+            Assert.Matches("Contract Name</td><td></td>\\s*</tr><tr[^>]*>\\s*<td class=\"fs12 tc3\">Market Lot:</td><td></td><td class=\"fs12 tc3\">" +
+                "Price Tick \\(Rs\\.\\):</td><td></td><td class=\"fs12 tc3\">Maturity:</td><td></td>\\s*</tr>", strThreeColumns);
         }
     }
 }
