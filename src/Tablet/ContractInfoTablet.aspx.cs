@@ -49,11 +49,6 @@ public partial class Tablet_ContractInfoTablet : BasePage
 
     public string strQuoteSymbol = string.Empty;
     private const string CONST_STR_NA = "NA";
-    private const int SEGMENT_OTHER_MARGIN_A = 5;
-    private const int SEGMENT_OTHER_MARGIN_B = 11;
-    private const int SEGMENT_NCDEX_MARGIN = 7;
-    private const int EXCHANGE_NO_DELIVERY_A = 256;
-    private const int EXCHANGE_NO_DELIVERY_B = 257;
     private static readonly int[] arrDecimalLocatorExchangeIds = new int[] { 1024, 1025, 11, 12, 13, 14, 2048, 2049, 268435456, 268435457, 38, 39 };
     private static bool bIncludeStackTrace = GenericConfigManager.EXCEPTION_STACKTRACE_STATUS;
     private User objUser;
@@ -546,7 +541,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                         }
                         else
                         {
-                            if (CommonMethods.CheckNonBlankNonZero(drData["nExerciseEndDate"].ToString()) && exchangeID != (int)Exchange.NCDEXSPOT && exchangeID != EXCHANGE_NO_DELIVERY_A && exchangeID != EXCHANGE_NO_DELIVERY_B)
+                            if (CommonMethods.CheckNonBlankNonZero(drData["nExerciseEndDate"].ToString()) && exchangeID != (int)Exchange.NCDEXSPOT && exchangeID != (int)Exchange.MCXSPOT && exchangeID != (int)Exchange.MCXAUCTION)
                             {
                                 contractInfo["tdTenderEndDt"].Value = CommonMethods.FormatDate(Convert.ToDouble(drData["nExerciseEndDate"]), "ddMMMyyyy");
                             }
@@ -558,7 +553,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                     }
                     else
                     {
-                        if (CommonMethods.CheckNonBlankNonZero(drData["nExerciseEndDate"].ToString()) && exchangeID != (int)Exchange.NCDEXSPOT && exchangeID != EXCHANGE_NO_DELIVERY_A && exchangeID != EXCHANGE_NO_DELIVERY_B)
+                        if (CommonMethods.CheckNonBlankNonZero(drData["nExerciseEndDate"].ToString()) && exchangeID != (int)Exchange.NCDEXSPOT && exchangeID != (int)Exchange.MCXSPOT && exchangeID != (int)Exchange.MCXAUCTION)
                         {
                             contractInfo["tdTenderEndDt"].Value = CommonMethods.FormatDate(Convert.ToDouble(drData["nExerciseEndDate"]), "ddMMMyyyy");
                         }
@@ -585,7 +580,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                         }
                         else
                         {
-                            if (CommonMethods.CheckNonBlankNonZero(drData["nNoDeliveryENdDate"].ToString()) && exchangeID != (int)Exchange.NCDEXSPOT && exchangeID != EXCHANGE_NO_DELIVERY_A && exchangeID != EXCHANGE_NO_DELIVERY_B)
+                            if (CommonMethods.CheckNonBlankNonZero(drData["nNoDeliveryENdDate"].ToString()) && exchangeID != (int)Exchange.NCDEXSPOT && exchangeID != (int)Exchange.MCXSPOT && exchangeID != (int)Exchange.MCXAUCTION)
                             {
                                 contractInfo["tdDelEndDt"].Value = CommonMethods.FormatDate(Convert.ToDouble(drData["nNoDeliveryENdDate"]), "ddMMMyyyy");
                             }
@@ -597,7 +592,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                     }
                     else
                     {
-                        if (CommonMethods.CheckNonBlankNonZero(drData["nNoDeliveryENdDate"].ToString()) && exchangeID != (int)Exchange.NCDEXSPOT && exchangeID != EXCHANGE_NO_DELIVERY_A && exchangeID != EXCHANGE_NO_DELIVERY_B)
+                        if (CommonMethods.CheckNonBlankNonZero(drData["nNoDeliveryENdDate"].ToString()) && exchangeID != (int)Exchange.NCDEXSPOT && exchangeID != (int)Exchange.MCXSPOT && exchangeID != (int)Exchange.MCXAUCTION)
                         {
                             contractInfo["tdDelEndDt"].Value = CommonMethods.FormatDate(Convert.ToDouble(drData["nNoDeliveryENdDate"]), "ddMMMyyyy");
                         }
@@ -643,8 +638,8 @@ public partial class Tablet_ContractInfoTablet : BasePage
 
                         switch (iSegment)
                         {
-                            case SEGMENT_OTHER_MARGIN_A:
-                            case SEGMENT_OTHER_MARGIN_B:
+                            case (int)MarketSegmentId.MCX_FO:
+                            case (int)MarketSegmentId.MCX_SPOT:
                                 if (CheckForNonMinusOne(drData["nOtherLongMargin"].ToString()))
                                 {
                                     marginInfo["tdOLM"].Value = FormatToPercentage(drData["nOtherLongMargin"].ToString());
@@ -655,7 +650,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                                     marginInfo["tdOSM"].Value = FormatToPercentage(drData["nOtherShortMargin"].ToString());
                                 }
                                 break;
-                            case SEGMENT_NCDEX_MARGIN:
+                            case (int)MarketSegmentId.NCDEX_FO:
                                 if (CheckForNonMinusOne(drData["nExposureMarginAdditional"].ToString()))
                                 {
                                     marginInfo["tdEM"].Value = FormatToPercentage(drData["nExposureMarginAdditional"].ToString());
