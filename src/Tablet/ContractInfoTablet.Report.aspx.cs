@@ -99,7 +99,6 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
         else
         {
             TableRow tr;
-            TableCell tc;
 
             lblErrMsg.Text = "";
             ContractInfoBAL csBAL = new ContractInfoBAL();
@@ -114,7 +113,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
             // The token must parse as a long and the segment id as an int. Table 0 holds the
             // contract rules and table 1 the margin amounts, and strDate is passed as the text the
             // user typed.
-            DataSet dsContractinfo = (DataSet)csBAL.GetContractInfoRpt(Convert.ToInt64(LookupUC.LUCHidSelToken), int.Parse(LookupUC.LUCHidSelSegmentId), strDate, Session.SessionID, dclContractInfo);
+            DataSet dsContractinfo = csBAL.GetContractInfoRpt(Convert.ToInt64(LookupUC.LUCHidSelToken), int.Parse(LookupUC.LUCHidSelSegmentId), strDate, Session.SessionID, dclContractInfo);
             if (dsContractinfo.Tables.Count > 0)
             {
                 if (dsContractinfo.Tables[0].Rows.Count > 0)
@@ -323,8 +322,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     {
         TableRow newRow_New = new TableRow();
         //Start Row 1 
-        TableCell newCell_New = new TableCell(); ;
-        newCell_New = new TableCell(); ;
+        TableCell newCell_New = new TableCell();
         LinkButton lnkbtnHeaderName1 = new LinkButton();
         lnkbtnHeaderName1.CssClass = "headerCommon";
         lnkbtnHeaderName1.Text = strKey ;
@@ -366,8 +364,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     {
         TableRow newRow_New = new TableRow();
         //Start Row 1 
-        TableCell newCell_New = new TableCell(); ;
-        newCell_New = new TableCell(); ;
+        TableCell newCell_New = new TableCell();
         LinkButton lnkbtnHeaderName1 = new LinkButton();
         lnkbtnHeaderName1.CssClass = "headerCommon";
         lnkbtnHeaderName1.Text = strKey;
@@ -409,8 +406,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     {
         TableRow newRow_New = new TableRow();
         //Start Row 1 
-        TableCell newCell_New = new TableCell(); ;
-        newCell_New = new TableCell(); ;
+        TableCell newCell_New = new TableCell();
         System.Web.UI.WebControls.Label lnkbtnHeaderName1 = new System.Web.UI.WebControls.Label();
         lnkbtnHeaderName1.CssClass = "headerCommon";
         lnkbtnHeaderName1.Text = strKey ;
@@ -450,8 +446,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     {
         TableRow newRow_New = new TableRow();
         //Start Row 1 
-        TableCell newCell_New = new TableCell(); ;
-        newCell_New = new TableCell(); ;
+        TableCell newCell_New = new TableCell();
         System.Web.UI.WebControls.Label lnkbtnHeaderName1 = new System.Web.UI.WebControls.Label();
         lnkbtnHeaderName1.CssClass = "headerCommon";
         lnkbtnHeaderName1.Text =   strKey;
@@ -492,8 +487,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     {
         TableRow newRow_New = new TableRow();
         //Start Row 1 
-        TableCell newCell_New = new TableCell(); ;
-        newCell_New = new TableCell(); ;
+        TableCell newCell_New = new TableCell();
         LinkButton lnkbtnHeaderName1 = new LinkButton();
         lnkbtnHeaderName1.CssClass = "headerCommon";
         lnkbtnHeaderName1.Text = strKey ;
@@ -538,8 +532,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
 
         TableRow newRow_New = new TableRow();
         //Start Row 1 
-        TableCell newCell_New = new TableCell(); ;
-        newCell_New = new TableCell(); ;
+        TableCell newCell_New = new TableCell();
         newCell_New.Width = Unit.Pixel(50);
         
         newRow_New.Cells.Add(newCell_New);
@@ -580,7 +573,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
             TableCell newCell2UL = new TableCell();
            
             newCell2UL.Width = Unit.Pixel(25);
-            newCell2UL.Text = "" + "" + " ";
+            newCell2UL.Text = " ";
            
             newRowUL.Cells.Add(newCell2UL);
            

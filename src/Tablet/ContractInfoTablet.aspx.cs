@@ -117,7 +117,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                 }
                 if (strScripDetails.Length > 0)
                 {
-                    this.arrScripDetails = strScripDetails.Split(Convert.ToChar("|"));
+                    this.arrScripDetails = strScripDetails.Split('|');
                     if (arrScripDetails != null)
                     {
                         if (!IsMobileRequest)
@@ -243,8 +243,8 @@ public partial class Tablet_ContractInfoTablet : BasePage
 
             if (hidSelToken.Value.Length > 0 && hidSelSegId.Value.Length > 0)
             {
-                string[] arrToken = hidSelToken.Value.Split("|".ToCharArray());
-                string[] arrSegId = hidSelSegId.Value.Split("|".ToCharArray());
+                string[] arrToken = hidSelToken.Value.Split('|');
+                string[] arrSegId = hidSelSegId.Value.Split('|');
 
                 LookupUC.SetSelScripList(arrToken, arrSegId);
             }
@@ -634,7 +634,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
                         marginInfo["tdSSCM"].Value = CONST_STR_NA;
                         int iSegment;
 
-                        iSegment = Convert.ToInt32(CommonMethods.GetMarketSegmentID(strExchangeName, strInstrumentName));
+                        iSegment = CommonMethods.GetMarketSegmentID(strExchangeName, strInstrumentName);
 
                         switch (iSegment)
                         {
@@ -991,13 +991,13 @@ public partial class Tablet_ContractInfoTablet : BasePage
 
             string[] strExch;
             string strInst = "";
-            strExch = strExAllowed.Split(Convert.ToChar("|"));
+            strExch = strExAllowed.Split('|');
             strExAllowed = "";
             if (strExch.Length > 0)
             {
                 for (int i = 0; i < strExch.Length; i++)
                 {
-                    string[] strExIns = strExch[i].Split(Convert.ToChar(":"));
+                    string[] strExIns = strExch[i].Split(':');
                     strInst = "";
 
                     if (strExIns[0] == "NSE")
