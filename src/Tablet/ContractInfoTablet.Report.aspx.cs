@@ -318,7 +318,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     /// and the second holds the value in a 25px-high cell. The last parameter does not reach the
     /// output.
     /// </summary>
-    protected TableRow fn_fillTableHeader3(string strRazLevel, string strKey, string strMan,string strGraineT, string str)
+    protected TableRow fn_fillTableHeader3(string strRazLevel, string strKey, string strMan,string strValue, string str)
     {
         TableRow newRow_New = new TableRow();
         //Start Row 1 
@@ -350,9 +350,9 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
         //Start Row 2
         newCell_New = new TableCell();
         newCell_New.Height = Unit.Pixel(25);
-        System.Web.UI.WebControls.Label lnkbtnHeaderName = new System.Web.UI.WebControls.Label();
-        lnkbtnHeaderName.Text = strGraineT;
-        newCell_New.Controls.Add(lnkbtnHeaderName);
+        System.Web.UI.WebControls.Label lblValue = new System.Web.UI.WebControls.Label();
+        lblValue.Text = strValue;
+        newCell_New.Controls.Add(lblValue);
         newRow_New.Cells.Add(newCell_New);
 
         return newRow_New;
@@ -360,7 +360,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     /// <summary>
     /// Same layout as fn_fillTableHeader3, used for the first margin row.
     /// </summary>
-    protected TableRow fn_fillTableHeader2(string strRazLevel, string strKey, string strMan, string strGrainT)
+    protected TableRow fn_fillTableHeader2(string strRazLevel, string strKey, string strMan, string strValue)
     {
         TableRow newRow_New = new TableRow();
         //Start Row 1 
@@ -390,9 +390,9 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
         //Start Row 2
         newCell_New = new TableCell();
         newCell_New.Height = Unit.Pixel(25);
-        System.Web.UI.WebControls.Label lnkbtnHeaderName = new System.Web.UI.WebControls.Label();
-        lnkbtnHeaderName.Text = strGrainT;
-        newCell_New.Controls.Add(lnkbtnHeaderName);
+        System.Web.UI.WebControls.Label lblValue = new System.Web.UI.WebControls.Label();
+        lblValue.Text = strValue;
+        newCell_New.Controls.Add(lblValue);
         newRow_New.Cells.Add(newCell_New);
 
         return newRow_New;
@@ -402,28 +402,28 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     /// Same two-cell layout as the header builders, but with plain labels instead of link buttons,
     /// so futures rows have no clickable caption.
     /// </summary>
-    protected TableRow fn_fillTableTitle3(string strKey, string strMan, string strGrainT)
+    protected TableRow fn_fillTableTitle3(string strKey, string strMan, string strValue)
     {
         TableRow newRow_New = new TableRow();
         //Start Row 1 
         TableCell newCell_New = new TableCell();
-        System.Web.UI.WebControls.Label lnkbtnHeaderName1 = new System.Web.UI.WebControls.Label();
-        lnkbtnHeaderName1.CssClass = "headerCommon";
-        lnkbtnHeaderName1.Text = strKey ;
-        newCell_New.Controls.Add(lnkbtnHeaderName1);
+        System.Web.UI.WebControls.Label lblHeaderName1 = new System.Web.UI.WebControls.Label();
+        lblHeaderName1.CssClass = "headerCommon";
+        lblHeaderName1.Text = strKey ;
+        newCell_New.Controls.Add(lblHeaderName1);
         if (strMan == "Optional")
         {
-            System.Web.UI.WebControls.Label lnkbtnHeaderName1o = new System.Web.UI.WebControls.Label();
-            lnkbtnHeaderName1o.CssClass = "headerCommonO";
-            lnkbtnHeaderName1o.Text = "O";
-            newCell_New.Controls.Add(lnkbtnHeaderName1o);
+            System.Web.UI.WebControls.Label lblHeaderName1o = new System.Web.UI.WebControls.Label();
+            lblHeaderName1o.CssClass = "headerCommonO";
+            lblHeaderName1o.Text = "O";
+            newCell_New.Controls.Add(lblHeaderName1o);
         }
         if (strMan == "Manditory")
         {
-            System.Web.UI.WebControls.Label lnkbtnHeaderName1m = new System.Web.UI.WebControls.Label();
-            lnkbtnHeaderName1m.CssClass = "headerCommonM";
-            lnkbtnHeaderName1m.Text = "M";
-            newCell_New.Controls.Add(lnkbtnHeaderName1m);
+            System.Web.UI.WebControls.Label lblHeaderName1m = new System.Web.UI.WebControls.Label();
+            lblHeaderName1m.CssClass = "headerCommonM";
+            lblHeaderName1m.Text = "M";
+            newCell_New.Controls.Add(lblHeaderName1m);
         }
         
         newRow_New.Cells.Add(newCell_New);
@@ -432,9 +432,9 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
         //Start Row 2
         newCell_New = new TableCell();
         newCell_New.Height = Unit.Pixel(25);
-        System.Web.UI.WebControls.Label lnkbtnHeaderName = new System.Web.UI.WebControls.Label();
-        lnkbtnHeaderName.Text = strGrainT;
-        newCell_New.Controls.Add(lnkbtnHeaderName);
+        System.Web.UI.WebControls.Label lblValue = new System.Web.UI.WebControls.Label();
+        lblValue.Text = strValue;
+        newCell_New.Controls.Add(lblValue);
         newRow_New.Cells.Add(newCell_New);
 
         return newRow_New;
@@ -442,29 +442,29 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     /// <summary>
     /// Identical output to fn_fillTableTitle3.
     /// </summary>
-    protected TableRow fn_fillTableTitle2(string strKey, string strMan, string strGrainT)
+    protected TableRow fn_fillTableTitle2(string strKey, string strMan, string strValue)
     {
         TableRow newRow_New = new TableRow();
         //Start Row 1 
         TableCell newCell_New = new TableCell();
-        System.Web.UI.WebControls.Label lnkbtnHeaderName1 = new System.Web.UI.WebControls.Label();
-        lnkbtnHeaderName1.CssClass = "headerCommon";
-        lnkbtnHeaderName1.Text =   strKey;
-        newCell_New.Controls.Add(lnkbtnHeaderName1);
+        System.Web.UI.WebControls.Label lblHeaderName1 = new System.Web.UI.WebControls.Label();
+        lblHeaderName1.CssClass = "headerCommon";
+        lblHeaderName1.Text =   strKey;
+        newCell_New.Controls.Add(lblHeaderName1);
         
         if (strMan == "Optional")
         {
-            System.Web.UI.WebControls.Label lnkbtnHeaderName1o = new System.Web.UI.WebControls.Label();
-            lnkbtnHeaderName1o.CssClass = "headerCommonO";
-            lnkbtnHeaderName1o.Text = "O";
-            newCell_New.Controls.Add(lnkbtnHeaderName1o);
+            System.Web.UI.WebControls.Label lblHeaderName1o = new System.Web.UI.WebControls.Label();
+            lblHeaderName1o.CssClass = "headerCommonO";
+            lblHeaderName1o.Text = "O";
+            newCell_New.Controls.Add(lblHeaderName1o);
         }
         if (strMan == "Manditory")
         {
-            System.Web.UI.WebControls.Label lnkbtnHeaderName1m = new System.Web.UI.WebControls.Label();
-            lnkbtnHeaderName1m.CssClass = "headerCommonM";
-            lnkbtnHeaderName1m.Text = "M";
-            newCell_New.Controls.Add(lnkbtnHeaderName1m);
+            System.Web.UI.WebControls.Label lblHeaderName1m = new System.Web.UI.WebControls.Label();
+            lblHeaderName1m.CssClass = "headerCommonM";
+            lblHeaderName1m.Text = "M";
+            newCell_New.Controls.Add(lblHeaderName1m);
         }
         
         newRow_New.Cells.Add(newCell_New);
@@ -474,16 +474,16 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
         newCell_New = new TableCell();
         newCell_New.Height = Unit.Pixel(25);
 
-        System.Web.UI.WebControls.Label lnkbtnHeaderName = new System.Web.UI.WebControls.Label();
-        lnkbtnHeaderName.Text = strGrainT ;
-        newCell_New.Controls.Add(lnkbtnHeaderName);
+        System.Web.UI.WebControls.Label lblValue = new System.Web.UI.WebControls.Label();
+        lblValue.Text = strValue ;
+        newCell_New.Controls.Add(lblValue);
        
         newRow_New.Cells.Add(newCell_New);
 
         return newRow_New;
     }
 
-    protected TableRow fn_fillTableHeader(string strRazLevel, string strKey,string strMan, string strGrainT)
+    protected TableRow fn_fillTableHeader(string strRazLevel, string strKey,string strMan, string strValue)
     {
         TableRow newRow_New = new TableRow();
         //Start Row 1 
@@ -515,9 +515,9 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
         newCell_New = new TableCell();
         newCell_New.Height = Unit.Pixel(25);
 
-        System.Web.UI.WebControls.Label lnkbtnHeaderName = new System.Web.UI.WebControls.Label();
-        lnkbtnHeaderName.Text = strGrainT ;
-        newCell_New.Controls.Add(lnkbtnHeaderName);
+        System.Web.UI.WebControls.Label lblValue = new System.Web.UI.WebControls.Label();
+        lblValue.Text = strValue ;
+        newCell_New.Controls.Add(lblValue);
 
         newRow_New.Cells.Add(newCell_New);
 
@@ -546,7 +546,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
     /// caption, value and marker as labels in one 100px cell. Any other value gives a row with a
     /// single empty cell.
     /// </summary>
-    protected TableRow fn_fillTable(string strRazLevel, string strKey, string strMan, string strGrainT)
+    protected TableRow fn_fillTable(string strRazLevel, string strKey, string strMan, string strValue)
     {
         TableRow newRowUL = new TableRow();
         TableCell newCell1UL = new TableCell();
@@ -556,7 +556,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
             newCell1UL.Width = Unit.Pixel(100);
             // The key and value are concatenated into cell Text without encoding, so they render
             // as markup.
-            newCell1UL.Text = "<strong>" + strKey + ":" + "</strong> " + strGrainT;
+            newCell1UL.Text = "<strong>" + strKey + ":" + "</strong> " + strValue;
             newCell1UL.ColumnSpan = 2;
             
             newRowUL.Cells.Add(newCell1UL);
@@ -566,7 +566,7 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
         if (strRazLevel == "layer2")
         {
             newCell1UL.Width = Unit.Pixel(75);
-            newCell1UL.Text = "<strong>" + strKey + ":" + "</strong> " + strGrainT;
+            newCell1UL.Text = "<strong>" + strKey + ":" + "</strong> " + strValue;
      
             newRowUL.Cells.Add(newCell1UL);
 
@@ -582,27 +582,27 @@ public partial class Tablet_ContractInfoTablet : FT.BasePage
         if (strRazLevel == "razerTable")
         {
             newCell1UL.Width = Unit.Pixel(100);
-            System.Web.UI.WebControls.Label lnkbtnHeaderName = new System.Web.UI.WebControls.Label();
-            lnkbtnHeaderName.CssClass = "headerCommon";
-            lnkbtnHeaderName.Text = strKey + ":" ;
-            newCell1UL.Controls.Add(lnkbtnHeaderName);
-            System.Web.UI.WebControls.Label lnkbtnHeaderNameG = new System.Web.UI.WebControls.Label();
-            lnkbtnHeaderNameG.CssClass = "headerCommon";
-            lnkbtnHeaderNameG.Text = strGrainT;
-            newCell1UL.Controls.Add(lnkbtnHeaderNameG);
+            System.Web.UI.WebControls.Label lblHeaderName = new System.Web.UI.WebControls.Label();
+            lblHeaderName.CssClass = "headerCommon";
+            lblHeaderName.Text = strKey + ":" ;
+            newCell1UL.Controls.Add(lblHeaderName);
+            System.Web.UI.WebControls.Label lblValue = new System.Web.UI.WebControls.Label();
+            lblValue.CssClass = "headerCommon";
+            lblValue.Text = strValue;
+            newCell1UL.Controls.Add(lblValue);
             if (strMan == "Optional")
             {
-                Label lnkbtnHeaderName1o = new Label();
-                lnkbtnHeaderName1o.CssClass = "headerCommonO";
-                lnkbtnHeaderName1o.Text = "O";
-                newCell1UL.Controls.Add(lnkbtnHeaderName1o);
+                Label lblHeaderName1o = new Label();
+                lblHeaderName1o.CssClass = "headerCommonO";
+                lblHeaderName1o.Text = "O";
+                newCell1UL.Controls.Add(lblHeaderName1o);
             }
             if (strMan == "Manditory")
             {
-                Label lnkbtnHeaderName1m = new Label();
-                lnkbtnHeaderName1m.CssClass = "headerCommonM";
-                lnkbtnHeaderName1m.Text = "M";
-                newCell1UL.Controls.Add(lnkbtnHeaderName1m);
+                Label lblHeaderName1m = new Label();
+                lblHeaderName1m.CssClass = "headerCommonM";
+                lblHeaderName1m.Text = "M";
+                newCell1UL.Controls.Add(lblHeaderName1m);
             }
 
         }
