@@ -565,7 +565,7 @@ public partial class Tablet_ContractInfoTablet : BasePage
 
                     if (CommonMethods.CheckNonBlankNonZero(drData["nNoDeliveryStartDate"].ToString()))
                     {
-                        contractInfo["tdDelStDt"].Value = CommonMethods.FormatDate(Convert.ToDouble(drData["nNoDeliveryStartDate"]), "ddMMMyyy");
+                        contractInfo["tdDelStDt"].Value = CommonMethods.FormatDate(Convert.ToDouble(drData["nNoDeliveryStartDate"]), "ddMMMyyyy");
                     }
                     else
                     {
